@@ -34,7 +34,7 @@ public static class Game
     }
 
     /// <summary> Plays the actions and returns what the player sees after the last. </summary>
-    public static string Do(params string[] actions) => actions.Select(Player.Do).Last();
+    public static string Do(params string[] actions) => actions.Select(a => { var r = Player.Do(a); System.Console.WriteLine("> " + a + "\n" + r); return r; }).ToList().Last();
 
     public static T Get<T>(string name) where T : class => Scene.Find(name).GetComponent<T>();
 
