@@ -8,11 +8,21 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-    /// <summary> The level prefabs; the lists' entries share them. </summary>
+    /// <summary> The level prefabs; the lists' entries share them. Each kind of cell has a level. </summary>
     static Func<int, bool, GameObject> Levels(GameObject effects)
     {
         var basic = Basic(new Level("Level Basic", effects));
-        return (n, challenge) => basic;
+        var kinds = new Dictionary<string, GameObject>
+        {
+            ["again"] = Again(new Level("Level Again", effects)),
+            ["mix"] = Mixing(new Level("Level Mixing", effects)),
+            ["slide"] = Slide(new Level("Level Slide", effects)),
+            ["jump"] = Jump(new Level("Level Jump", effects)),
+            ["copy"] = Copy(new Level("Level Copy", effects)),
+        };
+        var play = new Dictionary<int, string> { [29] = "again", [73] = "mix", [94] = "slide", [113] = "jump", [40] = "copy" };
+        var challenge = new Dictionary<int, string> { [2] = "again", [5] = "mix", [8] = "slide", [19] = "jump", [10] = "copy" };
+        return (n, isChallenge) => (isChallenge ? challenge : play).TryGetValue(n, out string kind) ? kinds[kind] : basic;
     }
 
     /// <summary> Two colours, two cells each. </summary>
@@ -26,6 +36,85 @@ public static partial class Scene
         var w4 = l.White(2, 1);
         l.Hint(red, "Red Start", w1.name, w2.name);
         l.Hint(blue, "Blue Start", w3.name, w4.name);
+        return l.Done();
+    }
+
+    /// <summary> Red and Blue cross on an Again Dot, which needs them both. </summary>
+    static GameObject Again(Level l)
+    {
+        var red = l.Dot("Red", l.Cell("Red Start", 0, 1, 0));
+        var blue = l.Dot("Blue", l.Cell("Blue Start", 1, 0, 0));
+        var again = l.Cell("Again Dot 1", 1, 1, 2, typeof(FixColor));
+        foreach (string field in new[] { "Color1", "Color2" })
+        {
+            var color = Make(again.name + " " + field, again.transform, 0, 0, typeof(Image));
+            color.GetComponent<Image>().color = field == "Color2" ? Color.white : Color.clear;
+            Set(again.GetComponent<FixColor>(), field, color.GetComponent<Image>());
+        }
+        l.Hint(red, "Red Start", again.name, l.White(2, 1).name);
+        l.Hint(blue, "Blue Start", again.name, l.White(1, 2).name);
+        return l.Done();
+    }
+
+    /// <summary> Red and Yellow mix into Orange on a Mixing Dot; Orange goes on over its own cells. </summary>
+    static GameObject Mixing(Level l)
+    {
+        var mixing = l.Cell("Mixing Dot 1", 1, 1, 2, typeof(ColorMixing2Controller));
+        var orange = l.Dot("Orange", mixing);
+        orange.ImColorMix = true;
+        orange.gameObject.SetActive(false);
+        mixing.GetComponent<ColorMixing2Controller>().ColorMix = orange.gameObject;
+        var red = l.Dot("Red", l.Cell("Red Start", 0, 0, 0));
+        var yellow = l.Dot("Yellow", l.Cell("Yellow Start", 0, 2, 0));
+        l.Hint(red, "Red Start", l.White(1, 0).name, mixing.name);
+        l.Hint(yellow, "Yellow Start", l.White(1, 2).name, mixing.name);
+        l.Hint(orange, mixing.name, l.Cell("Orange Dot 1", 2, 1, 1).name, l.Cell("Orange Dot 2", 3, 1, 1).name);
+        return l.Done();
+    }
+
+    /// <summary> Red slides over a Slide Dot on to the cell beyond. </summary>
+    static GameObject Slide(Level l)
+    {
+        var red = l.Dot("Red", l.Cell("Red Start", 0, 1, 0));
+        var slide = l.Cell("Slide Dot 1", 1, 1, 1, typeof(SlideDot), typeof(ComeBackDot));
+        var w1 = l.White(2, 1);
+        slide.GetComponent<SlideDot>().SlideTo = w1;
+        slide.GetComponent<ComeBackDot>().CurrentDot = slide;
+        l.Hint(red, "Red Start", slide.name, w1.name, l.White(2, 0).name);
+        return l.Done();
+    }
+
+    /// <summary> Red jumps from one Jump Dot to its pair and goes on from there. </summary>
+    static GameObject Jump(Level l)
+    {
+        var red = l.Dot("Red", l.Cell("Red Start", 0, 0, 0));
+        var jumps = new[] { l.Cell("Jump Dot 1", 1, 0, 1, typeof(JumpDotController)), l.Cell("Jump Dot 2", 1, 2, 1, typeof(JumpDotController)) };
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject from = jumps[i], to = jumps[1 - i];
+            from.GetComponent<Image>().color = Color.black;
+            var colorObject = l.Dot("Color Object", to, true);
+            colorObject.isJumper = true;
+            colorObject.myParent = to.GetComponent<JumpDotController>();
+            Set(from.GetComponent<JumpDotController>(), "ColorObject", colorObject.gameObject);
+            Set(from.GetComponent<JumpDotController>(), "toJumpRect", to.transform);
+            Set(from.GetComponent<JumpDotController>(), "toJumpObj", to);
+        }
+        l.Hint(red, "Red Start", jumps[0].name);
+        l.Hint(red, jumps[1].name, l.White(2, 2).name);
+        return l.Done();
+    }
+
+    /// <summary> Red's copy mirrors each step Red takes. </summary>
+    static GameObject Copy(Level l)
+    {
+        var copy = l.Dot("Red Copy", l.Cell("Red Copy Start", 1, 1, 0));
+        var red = l.Dot("Red", l.Cell("Red Start", 2, 1, 0));
+        red.isCopied = copy.isCopy = true;
+        red.Target = copy.gameObject;
+        copy.Target = red.gameObject;
+        l.Hint(red, "Red Start", l.White(3, 1).name);
+        l.Hint(copy, "Red Copy Start", l.White(0, 1).name);
         return l.Done();
     }
 
@@ -51,7 +140,10 @@ public static partial class Scene
         /// <summary> A cell the player taps and passes through; its tag is the passes it still needs. </summary>
         public GameObject Cell(string name, int col, int row, int passes, params Type[] types)
         {
-            var cell = Make(name, Root.transform, (col - 1) * 100, (1 - row) * 100, new[] { typeof(Image), typeof(CircleCollider2D) }.Concat(types).ToArray());
+            var kinds = new[] { typeof(Image), typeof(CircleCollider2D) }.Concat(types);
+            if (name.IndexOf("Mixing") == -1) kinds = kinds.Append(typeof(SaveNamePass));
+            if (passes == 0) kinds = kinds.Append(typeof(SaveColor));
+            var cell = Make(name, Root.transform, (col - 1) * 100, (1 - row) * 100, kinds.ToArray());
             cell.tag = passes.ToString();
             cell.GetComponent<CircleCollider2D>().radius = 1;
             Wire(cell, controller, "_click");
@@ -61,7 +153,7 @@ public static partial class Scene
 
         public GameObject White(int col, int row)
         {
-            var cell = Cell("White Dot " + ++whites, col, row, 1, typeof(SetWhiteDotColor), typeof(SaveNamePass));
+            var cell = Cell("White Dot " + ++whites, col, row, 1, typeof(SetWhiteDotColor));
             var color = Make(cell.name + " Color", cell.transform, 0, 0, typeof(Image));
             color.GetComponent<Image>().color = Color.clear;
             Set(cell.GetComponent<SetWhiteDotColor>(), "ImgColor", color.GetComponent<Image>());
@@ -70,8 +162,8 @@ public static partial class Scene
             return cell;
         }
 
-        /// <summary> A colour dot sitting on its start cell, its path starting there. </summary>
-        public DotController Dot(string colour, GameObject start)
+        /// <summary> A colour dot sitting on its start cell, its path starting there; a jumper's path starts empty. </summary>
+        public DotController Dot(string colour, GameObject start, bool jumper = false)
         {
             var dot = Make(colour, Root.transform, start.transform.localPosition.x, start.transform.localPosition.y,
                 typeof(Image), typeof(LineRenderer), typeof(CircleCollider2D), typeof(DotController));
@@ -81,12 +173,18 @@ public static partial class Scene
             var select = Make(colour + " Select", dot.transform, 0, 0);
             var d = dot.GetComponent<DotController>();
             d.DotImg = img;
-            d.DotComplete = new List<GameObject> { start };
-            d.DotPosComplete = new List<Vector2> { start.transform.position };
+            d.DotComplete = jumper ? new List<GameObject>() : new List<GameObject> { start };
+            d.DotPosComplete = jumper ? new List<Vector2>() : new List<Vector2> { start.transform.position };
+            if (jumper)
+            {
+                dot.GetComponent<LineRenderer>().positionCount = 1;
+                dot.GetComponent<CircleCollider2D>().enabled = false;
+                dot.SetActive(false);
+            }
             Set(d, "Select", select);
             Set(d, "GCtrll", controller);
             Set(d, "EffectPool", effects);
-            dots.Add(d);
+            if (!jumper) dots.Add(d);
             return d;
         }
 

@@ -108,6 +108,8 @@ public static class Player
                 s.AppendLine("  " + dot.name + ": " + string.Join(" > ", dot.DotComplete.Select(c => c.name)));
             }
             s.AppendLine("  cells left: " + map.DotCount);
+            var hints = map.GetComponentsInChildren<SetPosHint>().Where(h => h.gameObject.activeInHierarchy).Select(h => h.name).ToList();
+            if (hints.Count > 0) s.AppendLine("  hint lines: " + string.Join(", ", hints));
         }
         var sounds = AudioSource.Heard.Skip(heard).ToList();
         heard = AudioSource.Heard.Count;

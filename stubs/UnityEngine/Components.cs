@@ -228,6 +228,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 1;
+        public bool playOnAwake = true;
         public Color startColor = Color.white;
         public float startDelay;
         internal bool colorOverLifetimeEnabled;

@@ -133,10 +133,12 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() where T : class => transform.Tree().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
+        /// <summary> On becoming active: Awake once, and particle systems that play on awake play. </summary>
         internal void AwakeTree()
         {
             if (!activeInHierarchy) return;
             foreach (var c in components.ToList()) c.CallAwake();
+            foreach (var p in components.OfType<ParticleSystem>().Where(p => p.playOnAwake && !Host.loading)) p.Play();
             foreach (Transform child in transform.children.ToList()) child.gameObject.AwakeTree();
         }
 
