@@ -47,6 +47,9 @@ public static class Store
     /// <summary> For a test only: the store will answer this product paid. </summary>
     public static void MarkPaid(string productId) { paid.Add(productId); }
 
+    /// <summary> For tests only: forgets every mark, so each test starts with the store unpaid. </summary>
+    public static void ForgetPaid() { paid.Clear(); }
+
     public static void Purchase(string productId, Action<string> onPaid)
     {
         if (paid.Contains(productId)) onPaid(productId);
