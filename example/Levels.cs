@@ -137,6 +137,14 @@ public static partial class Scene
             controller = Root.GetComponent<GameController>();
         }
 
+        /// <summary> A demo level on a page of another prefab (the tutorial's), in the page's units, with the page's GameController. </summary>
+        public Level(GameObject page, GameObject effects)
+        {
+            this.effects = effects;
+            Root = page;
+            controller = page.GetComponent<GameController>();
+        }
+
         /// <summary> A cell the player taps and passes through; its tag is the passes it still needs. </summary>
         public GameObject Cell(string name, int col, int row, int passes, params Type[] types)
         {
@@ -185,6 +193,12 @@ public static partial class Scene
             Set(d, "GCtrll", controller);
             Set(d, "EffectPool", effects);
             if (!jumper) dots.Add(d);
+            if (start.tag == "0")
+            {
+                // The start cell in the dot's colour, as the prefab gives it (SaveNamePass keeps it).
+                string key = new[] { "Red", "Green", "Blue", "Yellow", "Orange", "Pink" }.First(colour.Contains);
+                start.GetComponent<Image>().color = (Color32)typeof(DotController).GetField(key).GetValue(d);
+            }
             return d;
         }
 

@@ -100,6 +100,7 @@ public static class Player
         {
             s.AppendLine("music:" + Scene.Find("Music Label").GetComponent<UILabel>().text + "  sound:" + Scene.Find("Sound Label").GetComponent<UILabel>().text);
         }
+        s.Append(Scene.TutorialShown());
         GameController map = MakeLevel.instance != null && MakeLevel.instance.Map != null ? MakeLevel.instance.Map.GetComponent<GameController>() : null;
         if (map != null && map.gameObject.activeInHierarchy)
         {

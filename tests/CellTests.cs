@@ -22,8 +22,8 @@ public class CellTests
         Assert.Equal(Colour("Blue"), again.Color1.color);
 
         Game.Do("tap Red Start");
-        Assert.Equal("Red Start", Game.Path_("Red"));
-        Assert.Equal("Blue Start > Again Dot 1", Game.Path_("Blue"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
+        Assert.Equal("Blue Start > Again Dot 1", Game.PathOf("Blue"));
         Assert.Equal("1", Game.Tag("Again Dot 1"));
         Assert.Equal(Colour("Blue"), again.Color2.color);
         Assert.Equal(Color.clear, again.Color1.color);
@@ -39,11 +39,11 @@ public class CellTests
         Assert.True(Scene.Find("Orange").activeSelf);
         Assert.Equal(Scene.Find("Mixing Dot 1").transform.position, Scene.Find("Orange").transform.position);
         Game.Do("drag Mixing Dot 1, Orange Dot 1");
-        Assert.Equal("Mixing Dot 1 > Orange Dot 1", Game.Path_("Orange"));
+        Assert.Equal("Mixing Dot 1 > Orange Dot 1", Game.PathOf("Orange"));
 
         Game.Do("tap Red Start");
         Assert.False(Scene.Find("Orange").activeSelf);
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal("1", Game.Tag("Mixing Dot 1"));
         Assert.Equal("1", Game.Tag("Orange Dot 1"));
     }
@@ -53,10 +53,10 @@ public class CellTests
     {
         Play(94);
         Game.Do("tap Play", "wait 1", "drag Red, Slide Dot 1");
-        Assert.Equal("Red Start > Slide Dot 1 > White Dot 1", Game.Path_("Red"));
+        Assert.Equal("Red Start > Slide Dot 1 > White Dot 1", Game.PathOf("Red"));
         Assert.Same(Scene.Find("Red Start"), Game.Get<ComeBackDot>("Slide Dot 1").ToDot);
         Game.Do("tap Slide Dot 1");
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal("1", Game.Tag("Slide Dot 1"));
         Assert.Equal("1", Game.Tag("White Dot 1"));
     }
@@ -70,7 +70,7 @@ public class CellTests
         Assert.Equal("Red", carried.name);
         Assert.Equal("Jump Dot 2", string.Join(" > ", carried.DotComplete.Select(c => c.name)));
         Game.Do("tap Red Start", "wait 1");
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.False(carried.gameObject.activeSelf);
         Assert.Equal("1", Game.Tag("Jump Dot 1"));
         Assert.Equal("1", Game.Tag("Jump Dot 2"));
@@ -85,8 +85,8 @@ public class CellTests
     {
         Play(40);
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 1");
-        Assert.Equal("Red Start > White Dot 1", Game.Path_("Red"));
-        Assert.Equal("Red Copy Start > White Dot 2", Game.Path_("Red Copy"));
+        Assert.Equal("Red Start > White Dot 1", Game.PathOf("Red"));
+        Assert.Equal("Red Copy Start > White Dot 2", Game.PathOf("Red Copy"));
         Assert.True(GameController.instance.flag_Win);
     }
 
@@ -96,7 +96,7 @@ public class CellTests
         Play(1);
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 1", "tap Hint");
         Assert.True(Scene.Find("Hint 1").activeSelf);
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal(1, PlayerPrefs.GetInt("countHint"));
         Game.Do("tap Hint");
         Assert.True(Scene.Find("Hint 2").activeSelf);
@@ -117,8 +117,8 @@ public class CellTests
     {
         Play(1);
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 1, White Dot 2", "drag Blue, White Dot 3", "tap Replay");
-        Assert.Equal("Red Start", Game.Path_("Red"));
-        Assert.Equal("Blue Start", Game.Path_("Blue"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
+        Assert.Equal("Blue Start", Game.PathOf("Blue"));
         Assert.Equal(new[] { "1", "1", "1" }, new[] { "White Dot 1", "White Dot 2", "White Dot 3" }.Select(Game.Tag));
         Assert.Equal(4, GameController.instance.DotCount);
     }

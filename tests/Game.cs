@@ -38,7 +38,7 @@ public static class Game
 
     public static T Get<T>(string name) where T : class => Scene.Find(name).GetComponent<T>();
 
-    public static string Path_(string dot) => string.Join(" > ", Get<DotController>(dot).DotComplete.Select(c => c.name));
+    public static string PathOf(string dot) => string.Join(" > ", Get<DotController>(dot).DotComplete.Select(c => c.name));
 
     public static string Tag(string cell) => Scene.Find(cell).tag;
 }

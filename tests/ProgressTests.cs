@@ -88,7 +88,7 @@ public class ProgressTests : IDisposable
         Game.New();
         Game.Do("tap Play", "type 42", "tap Play Level", "wait 1");
         Assert.Equal("LEVEL 42", Level());
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal(4, GameController.instance.DotCount);
     }
 
@@ -171,7 +171,7 @@ public class ProgressTests : IDisposable
         Game.Do("type 114", "tap Play Level", "key D", "wait 1");
         Assert.Equal(("LEVEL 114", 114), (Level(), PlayerPrefs.GetInt("Level")));
         Game.Do("drag Red, White Dot 1", "key R", "wait 1");
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Game.Do("key H");
         Assert.True(Scene.Visible("Hint 1"));
         float size = Camera.main.orthographicSize;

@@ -48,9 +48,9 @@ public class StartTests
     {
         Game.New();
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 3");
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Game.Do("drag Red, White Dot 1, White Dot 2");
-        Assert.Equal("Red Start > White Dot 1 > White Dot 2", Game.Path_("Red"));
+        Assert.Equal("Red Start > White Dot 1 > White Dot 2", Game.PathOf("Red"));
         Assert.Equal("0", Game.Tag("White Dot 2"));
         Assert.Equal(2, GameController.instance.DotCount);
         Assert.Equal(4, Game.Get<LineRenderer>("Red").positionCount);
@@ -61,10 +61,10 @@ public class StartTests
     {
         Game.New();
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 1, White Dot 2, White Dot 1");
-        Assert.Equal("Red Start > White Dot 1", Game.Path_("Red"));
+        Assert.Equal("Red Start > White Dot 1", Game.PathOf("Red"));
         Assert.Equal("1", Game.Tag("White Dot 2"));
         Game.Do("tap Red Start");
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal("1", Game.Tag("White Dot 1"));
         Assert.Equal(4, GameController.instance.DotCount);
     }
@@ -86,7 +86,7 @@ public class StartTests
         Assert.False(Scene.Visible("Pass"));
         Assert.Same(RandomBG.instance.SprBG1.sprite2D, RandomBG.instance.SprBG.sprite2D);
         Assert.Equal(0, RandomBG.instance.SprBG1.alpha);
-        Assert.Equal("Red Start", Game.Path_("Red"));
+        Assert.Equal("Red Start", Game.PathOf("Red"));
     }
 
     [Fact]
