@@ -44,13 +44,7 @@ public static partial class Scene
     {
         var red = l.Dot("Red", l.Cell("Red Start", 0, 1, 0));
         var blue = l.Dot("Blue", l.Cell("Blue Start", 1, 0, 0));
-        var again = l.Cell("Again Dot 1", 1, 1, 2, typeof(FixColor));
-        foreach (string field in new[] { "Color1", "Color2" })
-        {
-            var color = Make(again.name + " " + field, again.transform, 0, 0, typeof(Image));
-            color.GetComponent<Image>().color = field == "Color2" ? Color.white : Color.clear;
-            Set(again.GetComponent<FixColor>(), field, color.GetComponent<Image>());
-        }
+        var again = l.Again(1, 1);
         l.Hint(red, "Red Start", again.name, l.White(2, 1).name);
         l.Hint(blue, "Blue Start", again.name, l.White(1, 2).name);
         return l.Done();
@@ -168,6 +162,19 @@ public static partial class Scene
             Set(cell.GetComponent<SaveNamePass>(), "ObjColor", color.GetComponent<Image>());
             Set(cell.GetComponent<SaveNamePass>(), "ObjColor1", cell.GetComponent<Image>());
             return cell;
+        }
+
+        /// <summary> An Again Dot: two passes, FixColor showing the colours that passed. </summary>
+        public GameObject Again(int col, int row)
+        {
+            var again = Cell("Again Dot 1", col, row, 2, typeof(FixColor));
+            foreach (string field in new[] { "Color1", "Color2" })
+            {
+                var color = Make(again.name + " " + field, again.transform, 0, 0, typeof(Image));
+                color.GetComponent<Image>().color = field == "Color2" ? Color.white : Color.clear;
+                Set(again.GetComponent<FixColor>(), field, color.GetComponent<Image>());
+            }
+            return again;
         }
 
         /// <summary> A colour dot sitting on its start cell, its path starting there; a jumper's path starts empty. </summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scene
 {
@@ -97,13 +96,7 @@ public static partial class Scene
     static List<GameObject> AgainDemo(Level l)
     {
         var start = DemoStart(l, "Green", 0, 1);
-        var again = l.Cell("Again Dot 1", 1, 1, 2, typeof(FixColor));
-        foreach (string field in new[] { "Color1", "Color2" })
-        {
-            var color = Make(again.name + " " + field, again.transform, 0, 0, typeof(Image));
-            color.GetComponent<Image>().color = field == "Color2" ? Color.white : Color.clear;
-            Set(again.GetComponent<FixColor>(), field, color.GetComponent<Image>());
-        }
+        var again = l.Again(1, 1);
         var way = new List<GameObject> { start, again, l.White(2, 1), l.White(2, 0), l.White(1, 0), again, l.White(1, 2) };
         l.Done();
         return way;

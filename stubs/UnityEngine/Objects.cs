@@ -105,7 +105,6 @@ namespace UnityEngine
 
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null ? Host.roots.Contains(this) : transform.parent.gameObject.activeInHierarchy);
-        internal bool inScene => transform.root.gameObject is var r && Host.roots.Contains(r) && !r.destroyed;
 
         public void SetActive(bool value)
         {

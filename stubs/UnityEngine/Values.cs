@@ -55,7 +55,6 @@ namespace UnityEngine
         public float z;
         public static Quaternion identity => new Quaternion();
         public static Quaternion Euler(Vector3 e) => new Quaternion { z = e.z };
-        public Vector3 eulerAngles => new Vector3(0, 0, z);
     }
 
     public struct Color
@@ -105,7 +104,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
