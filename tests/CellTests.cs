@@ -68,7 +68,7 @@ public class CellTests
         Game.Do("tap Play", "wait 1", "drag Red, Jump Dot 1", "wait 1");
         var carried = Scene.Find("Jump Dot 2").transform.parent.GetComponentsInChildren<DotController>().Single(d => d.isJumper && d.gameObject.activeSelf);
         Assert.Equal("Red", carried.name);
-        Assert.Equal("Jump Dot 2", string.Join(" > ", carried.DotComplete.Select(c => c.name)));
+        Assert.Equal("Jump Dot 2", Game.PathOf(carried));
         Game.Do("tap Red Start", "wait 1");
         Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.False(carried.gameObject.activeSelf);
@@ -76,7 +76,7 @@ public class CellTests
         Assert.Equal("1", Game.Tag("Jump Dot 2"));
 
         Game.Do("drag Red, Jump Dot 1", "wait 1", "drag Jump Dot 2, White Dot 1");
-        Assert.Equal("Jump Dot 2 > White Dot 1", string.Join(" > ", carried.DotComplete.Select(c => c.name)));
+        Assert.Equal("Jump Dot 2 > White Dot 1", Game.PathOf(carried));
         Assert.True(GameController.instance.flag_Win);
     }
 

@@ -38,7 +38,9 @@ public static class Game
 
     public static T Get<T>(string name) where T : class => Scene.Find(name).GetComponent<T>();
 
-    public static string PathOf(string dot) => string.Join(" > ", Get<DotController>(dot).DotComplete.Select(c => c.name));
+    public static string PathOf(string dot) => PathOf(Get<DotController>(dot));
+
+    public static string PathOf(DotController dot) => string.Join(" > ", dot.DotComplete.Select(c => c.name));
 
     public static string Tag(string cell) => Scene.Find(cell).tag;
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests
 {
-    static string Way(string page) => string.Join(" > ", Scene.Find(page).GetComponentsInChildren<DotController>()[0].DotComplete.Select(c => c.name));
+    static string Way(string page) => Game.PathOf(Scene.Find(page).GetComponentsInChildren<DotController>()[0]);
 
     static string[] HeardSince(int count) => AudioSource.Heard.Skip(count).ToArray();
 
