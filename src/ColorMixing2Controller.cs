@@ -25,6 +25,11 @@ public class ColorMixing2Controller : MonoBehaviour
         if (tag == "0" && !ColorMix.activeSelf)
         {
             ColorMix.SetActive(true);
+            // Hiện lại: ComeBackStep bị cắt khi ẩn nên collider còn tắt (lần đầu Start chưa chạy)
+            if (colorMix_DotController.mCircleCollider != null)
+            {
+                colorMix_DotController.mCircleCollider.enabled = true;
+            }
         }
         else if (tag != "0" && ColorMix.activeSelf)
         {

@@ -30,7 +30,7 @@ public class CellTests
     }
 
     [Fact]
-    public void TwoColoursInAMixingDotShowItsMixedDotWhichGoesOnAndHidesWhenAColourLeaves()
+    public void TwoColoursInAMixingDotShowItsMixedDotWhichGoesOnHidesWhenAColourLeavesAndPlaysWhenShownAgain()
     {
         Play(73);
         Game.Do("tap Play", "wait 1", "drag Red, White Dot 1, Mixing Dot 1");
@@ -46,6 +46,13 @@ public class CellTests
         Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.Equal("1", Game.Tag("Mixing Dot 1"));
         Assert.Equal("1", Game.Tag("Orange Dot 1"));
+
+        Game.Do("drag Red, White Dot 1, Mixing Dot 1", "wait 1", "tap White Dot 2");
+        Assert.False(Scene.Find("Orange").activeSelf);
+        Game.Do("drag Yellow, White Dot 2, Mixing Dot 1", "wait 1", "drag Orange, Orange Dot 1, Orange Dot 2");
+        Assert.Equal("Mixing Dot 1 > Orange Dot 1 > Orange Dot 2", Game.PathOf("Orange"));
+        Assert.True(GameController.instance.flag_Win);
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
