@@ -11,18 +11,26 @@ public static partial class Scene
     /// <summary> The level prefabs; the lists' entries share them. Each kind of cell has a level. </summary>
     static Func<int, bool, GameObject> Levels(GameObject effects)
     {
-        var basic = Basic(new Level("Level Basic", effects));
-        var kinds = new Dictionary<string, GameObject>
-        {
-            ["again"] = Again(new Level("Level Again", effects)),
-            ["mix"] = Mixing(new Level("Level Mixing", effects)),
-            ["slide"] = Slide(new Level("Level Slide", effects)),
-            ["jump"] = Jump(new Level("Level Jump", effects)),
-            ["copy"] = Copy(new Level("Level Copy", effects)),
-        };
+        var kinds = Kinds("Level", effects, false);
+        var challengeKinds = Kinds("Challenge", effects, true);
         var play = new Dictionary<int, string> { [29] = "again", [73] = "mix", [94] = "slide", [113] = "jump", [40] = "copy" };
         var challenge = new Dictionary<int, string> { [2] = "again", [5] = "mix", [8] = "slide", [19] = "jump", [10] = "copy" };
-        return (n, isChallenge) => (isChallenge ? challenge : play).TryGetValue(n, out string kind) ? kinds[kind] : basic;
+        return (n, isChallenge) => (isChallenge ? challengeKinds : kinds)[(isChallenge ? challenge : play).GetValueOrDefault(n, "basic")];
+    }
+
+    /// <summary> One prefab of each kind; the challenge list's maps hold an Animal, the normal list's none. </summary>
+    static Dictionary<string, GameObject> Kinds(string list, GameObject effects, bool animal)
+    {
+        Level New(string kind) => new Level(list + " " + kind, effects, animal);
+        return new Dictionary<string, GameObject>
+        {
+            ["basic"] = Basic(New("Basic")),
+            ["again"] = Again(New("Again")),
+            ["mix"] = Mixing(New("Mixing")),
+            ["slide"] = Slide(New("Slide")),
+            ["jump"] = Jump(New("Jump")),
+            ["copy"] = Copy(New("Copy")),
+        };
     }
 
     /// <summary> Two colours, two cells each. </summary>
@@ -122,13 +130,21 @@ public static partial class Scene
         readonly List<GameObject> hints = new List<GameObject>();
         int whites;
 
-        /// <summary> A level map: a Canvas that scales and turns in, with its GameController. </summary>
-        public Level(string name, GameObject effects)
+        /// <summary> A level map: a Canvas that scales and turns in, with its GameController (and a challenge level's Animal). </summary>
+        public Level(string name, GameObject effects, bool animal)
         {
             this.effects = effects;
             Root = Host.Prefab(name, typeof(RectTransform), typeof(Canvas), typeof(TweenScale), typeof(TweenRotation), typeof(ScaleMap), typeof(GameController));
             Root.transform.localScale = Vector3.one * 0.01f;
             controller = Root.GetComponent<GameController>();
+            if (animal)
+            {
+                // The picture a won challenge level reveals (a blank placeholder), hidden until it fades in.
+                var picture = Make("Animal", Root.transform, 0, 0, typeof(UI2DSprite), typeof(TweenAlpha));
+                picture.GetComponent<UI2DSprite>().alpha = picture.GetComponent<TweenAlpha>().from = 0;
+                Still(picture);
+                Set(controller, "Animal", picture);
+            }
         }
 
         /// <summary> A demo level on a page of another prefab (the tutorial's), in the page's units, with the page's GameController. </summary>

@@ -395,7 +395,7 @@ public class GameController : MonoBehaviour
         {
             GameSetting.instance.AutoClickNextLevel(10f);
             yield return new WaitWhile(() => MakeLevel.instance.ObjReward.activeInHierarchy);
-            if (GameSetting.instance.isClickTaptoPlay && MakeLevel.instance.currentLevel == 21)
+            if (MakeLevel.instance.currentLevel == 21)
             {
                 yield return new WaitWhile(() => MakeLevel.instance.ObjUnlock.activeInHierarchy);
                 if (!GameSetting.instance.isClickTaptoPlay)

@@ -29,6 +29,9 @@ public class ProgressTests : IDisposable
         Assert.Equal(2, PlayerPrefs.GetInt("LevelChallenger"));
         Assert.Equal(21, PlayerPrefs.GetInt("Level"));
         Assert.True(Scene.Visible("Pass"));
+        Game.Do("tap Next Level", "wait 3");
+        Assert.False(Scene.Visible("Pass"));
+        Assert.Equal("LEVEL 2", Level());
     }
 
     [Fact]
@@ -74,7 +77,7 @@ public class ProgressTests : IDisposable
 
         Game.Do("tap Back To Menu", "tap Challenge");
         Game.Do(Win);
-        Game.Do("tap Next Level", "wait 1");
+        Game.Do("tap Next Level", "wait 3");
         Assert.True(Scene.Visible("Coming Soon"));
         Assert.Equal("LEVEL 21", Level());
         Game.Do("tap Reset", "wait 1");
