@@ -197,7 +197,7 @@ public static partial class Scene
         public DotController Dot(string colour, GameObject start, bool jumper = false)
         {
             var dot = Make(colour, Root.transform, start.transform.localPosition.x, start.transform.localPosition.y,
-                typeof(Image), typeof(LineRenderer), typeof(CircleCollider2D), typeof(DotController));
+                typeof(Image), typeof(LineRenderer), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(DotController));
             var img = Make(colour + " Img", dot.transform, 0, 0, typeof(Image), typeof(TweenScale));
             img.GetComponent<TweenScale>().to = Vector3.one * 1.2f;
             Still(img);

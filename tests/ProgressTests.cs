@@ -182,6 +182,9 @@ public class ProgressTests : IDisposable
         Assert.Equal(size + 0.1f, Camera.main.orthographicSize, 3);
         Game.Do("key U", "key U");
         Assert.Equal(size - 0.1f, Camera.main.orthographicSize, 3);
+        Game.Do("key A", "key A", "wait 2");
+        Assert.Equal(("LEVEL 112", 112), (Level(), PlayerPrefs.GetInt("Level")));
+        Assert.Empty(Host.Errors);
         Game.Do("key Q");
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("LevelChallenger")));
         Game.Do("key B", "wait 1");

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's services and built-in components (the Unity engine is not here):
-// time, input set by the host, screen and camera, PlayerPrefs in a file, 2D circles, lines,
+// time, input set by the host, screen and camera, PlayerPrefs in a file, 2D circles and bodies, lines,
 // sound, particles, GUI labels and opened addresses. Only what the game's scripts use.
 using System;
 using System.Collections.Generic;
@@ -124,6 +124,10 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal float WorldRadius => radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
+    }
+
+    public class Rigidbody2D : Component
+    {
     }
 
     public class Collision2D
