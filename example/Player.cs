@@ -25,7 +25,7 @@ public static class Player
             case "tap": return Tap(rest) + Show();
             case "drag": return Drag(rest.Split(',').Select(s => s.Trim()).ToArray()) + Show();
             case "key":
-                if (!Enum.TryParse(rest.ToUpperInvariant(), out KeyCode key)) return "no such key: " + rest + "\n";
+                if (!Enum.TryParse(rest, true, out KeyCode key)) return "no such key: " + rest + "\n";
                 Input.PressKey(key);
                 Host.RunSeconds(0.5f);
                 return Show();

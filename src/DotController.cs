@@ -332,7 +332,7 @@ public class DotController : MonoBehaviour
                 }
             }
             else
-            if (Obj.name.IndexOf("Jump") != -1)
+            if (Obj != null && Obj.name.IndexOf("Jump") != -1)
             {
                 StartCoroutine(MoveSlideToJump(Obj));
             }
@@ -572,9 +572,9 @@ public class DotController : MonoBehaviour
     {
         GameObject colorMix = Obj_Mix.GetComponent<ColorMixing2Controller>().ColorMix;
 
-        DotController colorMix_Dotcontroller = colorMix.GetComponent<DotController>();
+        DotController colorMix_Dotcontroller = colorMix != null ? colorMix.GetComponent<DotController>() : null;
 
-        if (colorMix_Dotcontroller.DotComplete.Count > 0)
+        if (colorMix_Dotcontroller != null && colorMix_Dotcontroller.DotComplete.Count > 0)
         {
             GameObject JumpObj = colorMix_Dotcontroller.DotComplete[colorMix_Dotcontroller.DotComplete.Count - 1];
             if (JumpObj.name.IndexOf("Jump") != -1)

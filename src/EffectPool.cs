@@ -157,15 +157,15 @@ public class EffectPool : MonoBehaviour
             {
                 if (id == 1)
                 {
-                    ParticleSystemRenderer_In[i].material = diRaDots;
+                    ParticleSystemRenderer_Out[i].material = diRaDots;
                 }
                 else if (id == 2)
                 {
-                    ParticleSystemRenderer_In[i].material = againOut;
+                    ParticleSystemRenderer_Out[i].material = againOut;
                 }
                 else if (id == 3)
                 {
-                    ParticleSystemRenderer_In[i].material = diRaMix;
+                    ParticleSystemRenderer_Out[i].material = diRaMix;
                 }
                 TrfEffectOut[i].position = trf.position;
                 Particle_Out[i].Play();
@@ -194,15 +194,15 @@ public class EffectPool : MonoBehaviour
             {
                 if (id == 1)
                 {
-                    ParticleSystemRenderer_In[i].material = diRaDots;
+                    ParticleSystemRenderer_Win2[i].material = diRaDots;
                 }
                 else if (id == 2)
                 {
-                    ParticleSystemRenderer_In[i].material = againOut;
+                    ParticleSystemRenderer_Win2[i].material = againOut;
                 }
                 else if (id == 3)
                 {
-                    ParticleSystemRenderer_In[i].material = diRaMix;
+                    ParticleSystemRenderer_Win2[i].material = diRaMix;
                 }
                 TrfEffectWin2[i].position = trf.position;
                 Particle_Win2[i].Play();

@@ -177,7 +177,7 @@ public class JumpDotController : MonoBehaviour
 			ColorObject.GetComponent<RectTransform>().position = toJumpRect.position;
 			ColorObject.SetActive(true);
 			yield return new WaitForSeconds(0.2f);
-			ObjNext_DotController.dontSetColor = false;
+			ColorObject_DotController.dontSetColor = false;
 		}
 	}
 }

@@ -43,6 +43,8 @@ public class MakeLevel : MonoBehaviour
 	
 	Attacks attacks;
 	
+	Coroutine delayDestroy;
+	
 	public GameObject Map;
 	
 	public Canvas CanvasMap;
@@ -188,10 +190,14 @@ public class MakeLevel : MonoBehaviour
 	
 	public void Make_Level(int level)
 	{
+		if (flag_makeLevel == true && delayDestroy != null)
+		{
+			StopCoroutine(delayDestroy);
+		}
 		flag_makeLevel = true;
 		if (Map != null)
 		{
-			StartCoroutine(DelayDestroy(Map, level));
+			delayDestroy = StartCoroutine(DelayDestroy(Map, level));
 		}
 		else
 		{

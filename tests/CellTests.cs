@@ -76,6 +76,7 @@ public class CellTests
         var carried = Scene.Find("Jump Dot 2").transform.parent.GetComponentsInChildren<DotController>().Single(d => d.isJumper && d.gameObject.activeSelf);
         Assert.Equal("Red", carried.name);
         Assert.Equal("Jump Dot 2", Game.PathOf(carried));
+        Assert.False(carried.dontSetColor);
         Game.Do("tap Red Start", "wait 1");
         Assert.Equal("Red Start", Game.PathOf("Red"));
         Assert.False(carried.gameObject.activeSelf);
@@ -142,8 +143,10 @@ public class CellTests
         Assert.Equal(Colour("Red"), Playing("In").Single().startColor);
         Game.Do("tap Red Start");
         Assert.Equal(At("White Dot 1"), Playing("Out").Single().transform.position);
+        Assert.Equal("diRaDots", Playing("Out").Single().GetComponent<ParticleSystemRenderer>().material.name);
         Game.Do("drag Red, White Dot 1, White Dot 2", "drag Blue, White Dot 3, White Dot 4");
         Assert.Equal(new[] { At("Red Start"), At("White Dot 1"), At("White Dot 2") }, Playing("Win").Select(p => p.transform.position));
+        Assert.Equal(new[] { "diRaDots", "diRaDots", "diRaDots" }, Playing("Win2").Select(p => p.GetComponent<ParticleSystemRenderer>().material.name));
 
         var controller = effects[0].transform.parent.GetComponentsInChildren<EffectController>()[0];
         Game.Do("wait 2");

@@ -184,6 +184,7 @@ public class ProgressTests : IDisposable
         Assert.Equal(size - 0.1f, Camera.main.orthographicSize, 3);
         Game.Do("key A", "key A", "wait 2");
         Assert.Equal(("LEVEL 112", 112), (Level(), PlayerPrefs.GetInt("Level")));
+        Assert.Single(Host.SceneObjects(), g => g.GetComponent<GameController>() != null);
         Assert.Empty(Host.Errors);
         Game.Do("key Q");
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("LevelChallenger")));
