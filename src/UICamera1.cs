@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class UICamera1 : CCamera {
+public class UICamera1 : UICamera {
 
 	public static UICamera1 instance;
 	protected override void Awake ()

@@ -1,5 +1,5 @@
 // Stand-in for the NGUI plug-in (not here): widgets, tweens that play over time and call their
-// finished callbacks, UICenterOnChild, UIButton (the inspector's click wiring) and CCamera, the
+// finished callbacks, UICenterOnChild, UIButton (the inspector's click wiring) and UICamera, the
 // event camera that passes a tap to a button while its object is active and its BoxCollider enabled.
 using System;
 using System.Collections.Generic;
@@ -166,7 +166,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary> NGUI's event camera: a tap reaches the buttons of an active object whose BoxCollider, if any, is enabled. </summary>
-public class CCamera : MonoBehaviour
+public class UICamera : MonoBehaviour
 {
     protected virtual void Awake()
     {
