@@ -278,7 +278,7 @@ public class DotController : MonoBehaviour
             else
             if (!flag_Mixing)
             {
-                ComeBackTo(GCtrll.DotClick, GCtrll.replay ? true : false);
+                ComeBackTo(GCtrll.DotClick, GCtrll.replay);
             }
             else
                if (GCtrll.DotClick.name.IndexOf("Mixing Dot") == -1 && GCtrll.DotClick.name.IndexOf("Again") == -1)
@@ -294,7 +294,7 @@ public class DotController : MonoBehaviour
                 || (GCtrll.replay && GCtrll.DotClick.name == DotComplete[0].name))
                 {
                     flag_Mixing = false;
-                    StartCoroutine(WaitColorMixComeBacked(GCtrll.DotClick, ObjMix, GCtrll.replay ? true : false));
+                    StartCoroutine(WaitColorMixComeBacked(GCtrll.DotClick, ObjMix, GCtrll.replay));
                     GCtrll.isClick = false;
                 }
             }

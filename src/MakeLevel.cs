@@ -206,7 +206,7 @@ public class MakeLevel : MonoBehaviour
 			{
 				if (list_Attack.Count >= level)
 				{
-					Map = Instantiate(list_Attack[level - 1].Level, list_Attack[level - 1].Level.transform.position, Quaternion.identity) as GameObject;
+					Map = Instantiate(list_Attack[level - 1].Level, list_Attack[level - 1].Level.transform.position, Quaternion.identity);
 				}
 				else
 				{
@@ -217,7 +217,7 @@ public class MakeLevel : MonoBehaviour
 			{
 				if (list_AttackChallenger.Count >= level)
 				{
-					Map = Instantiate(list_AttackChallenger[level - 1].Level, list_AttackChallenger[level - 1].Level.transform.position, Quaternion.identity) as GameObject;
+					Map = Instantiate(list_AttackChallenger[level - 1].Level, list_AttackChallenger[level - 1].Level.transform.position, Quaternion.identity);
 				}
 				else
 				{
@@ -261,7 +261,7 @@ public class MakeLevel : MonoBehaviour
 		{
 			if (list_Attack.Count >= level)
 			{
-				Map = Instantiate(list_Attack[level - 1].Level, list_Attack[level - 1].Level.transform.position, Quaternion.identity) as GameObject;
+				Map = Instantiate(list_Attack[level - 1].Level, list_Attack[level - 1].Level.transform.position, Quaternion.identity);
 			}
 			else
 			{
@@ -272,7 +272,7 @@ public class MakeLevel : MonoBehaviour
 		{
 			if (list_AttackChallenger.Count >= level)
 			{
-				Map = Instantiate(list_AttackChallenger[level - 1].Level, list_AttackChallenger[level - 1].Level.transform.position, Quaternion.identity) as GameObject;
+				Map = Instantiate(list_AttackChallenger[level - 1].Level, list_AttackChallenger[level - 1].Level.transform.position, Quaternion.identity);
 			}
 			else
 			{
@@ -393,7 +393,7 @@ public class MakeLevel : MonoBehaviour
 	
 	public void _click_PlayLevel()
 	{
-		int level_index = int.Parse(Level.text.ToString());
+		int level_index = int.Parse(Level.text);
 		currentLevel = level_index;
 		currentLevelChallenger = level_index;
 		Make_Level(level_index);

@@ -6,7 +6,7 @@ public class ScaleBG : MonoBehaviour
 	
 	void Awake()
 	{
-		_aspec = UnityEngine.Camera.main.aspect;
+		_aspec = Camera.main.aspect;
 	}
 	
 	// Use this for initialization
@@ -18,9 +18,9 @@ public class ScaleBG : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if (_aspec != UnityEngine.Camera.main.aspect)
+		if (_aspec != Camera.main.aspect)
 		{
-			_aspec = UnityEngine.Camera.main.aspect;
+			_aspec = Camera.main.aspect;
 			_scale_BG();
 		}
 	}

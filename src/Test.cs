@@ -95,7 +95,7 @@ public class Test : MonoBehaviour
         yield return new WaitForSeconds(4);
         TouchPos.instance.isTutorial = false;
         objTut[index + 1].SetActive(true);      
-        MoveTut(x, key == "again" ? false:true);
+        MoveTut(x, key != "again");
     }
 
     private void MoveTut(float x, bool flag)
