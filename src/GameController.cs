@@ -420,9 +420,8 @@ public class GameController : MonoBehaviour
         yield return new WaitWhile(() => GameSetting.instance.isClickNextLevel == false);
 
         // Thay sprite
-        UI2DSprite _image = RandomBG.instance.SprBG;
         RandomBG.instance.SprBG1.sprite2D = RandomBG.instance.SprBG2.sprite2D;
-        _image.sprite2D = RandomBG.instance.SprBG2.sprite2D;
+        RandomBG.instance.SprBG.sprite2D = RandomBG.instance.SprBG2.sprite2D;
 
         // Clear màn chơi
       
