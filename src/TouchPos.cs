@@ -12,7 +12,7 @@ public class TouchPos : MonoBehaviour
     public Vector2 touchPos;
     public Vector2 firstTouchPos;
 
-    private bool istest;
+    private bool isMouseHeld;
 
     void Awake()
     {
@@ -52,9 +52,9 @@ public class TouchPos : MonoBehaviour
             {
                 if(Input.GetMouseButton(0))
                 {
-                    if (!istest)
+                    if (!isMouseHeld)
                     {
-                        istest = true;
+                        isMouseHeld = true;
                         touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                         firstTouchPos = touchPos;
                     }
@@ -67,7 +67,7 @@ public class TouchPos : MonoBehaviour
                 {
                     if (touchPos.x != 99)
                     {
-                        istest = false;
+                        isMouseHeld = false;
 
                         touchPos = new Vector2(99, 99);
                         firstTouchPos = touchPos;
